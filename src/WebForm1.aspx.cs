@@ -72,13 +72,13 @@ namespace WebApplication1
      {//定义开始
      //绑定源文件的显示控件
      string filepath = Server.MapPath("upFile"); //源文件的物理路径
-     upImage.PostedFile.SaveAs(filepath+"\\"+imageName); //保存文件到服务器
+     upImage.PostedFile.SaveAs(filepath+"/"+imageName); //保存文件到服务器
      imageSource.ImageUrl="upFile/"+imageName;	
      //加载原图片
-	 image = System.Drawing.Image.FromFile(filepath+"\\"+imageName);
+	 image = System.Drawing.Image.FromFile(filepath+"/"+imageName);
      //创建缩略图
      newimage = image.GetThumbnailImage(100,100,callb,new System.IntPtr()); 
-     newimage.Save(Server.MapPath("upFile")+"\\small"+imageName); //保存小图
+     newimage.Save(Server.MapPath("upFile")+"/small"+imageName); //保存小图
      image.Dispose();  //释放文件与Image实例的关联
      newimage.Dispose();
      imageSmall.ImageUrl="upFile/small"+imageName; //绑定小文件显示控件
