@@ -55,11 +55,11 @@ namespace WebApplication1
      //接受上传的路径，初始化到imagePath
      imagePath = upImage.PostedFile.FileName;
      //截取子串，取出图片的类型
-     imageType = imagePath.Substring(imagePath.LastIndexOf(".")+1); 
+     imageType = imagePath.Substring(imagePath.LastIndexOf(".")+1).ToLowerInvariant(); 
      //截取子串，取得上传的图片名称
      imageName = System.IO.Path.GetFileName(imagePath);
      //判断上传图片的格式，如果非法给出相应的提示
-     if("jpg" != imageType && "gif" != imageType)
+     if("jpg" != imageType && "jpeg" != imageType && "gif" != imageType)
      {
      //非法格式的提示
      Response.Write("<script language='javascript'> alert('对不起！请您选择jpg或者gif格式的图片！');</script>");
@@ -88,7 +88,8 @@ namespace WebApplication1
 
      catch
      {
-       Response.Write("上传成功!");
+       if(image != null) image.Dispose();  //出错时也释放原图，免得文件被占用
+       Response.Write("上传失败!");
      } //异常的捕获
 
    } //初始条件结束

@@ -27,6 +27,12 @@ grep -q '上传成功!' <<<"$out" && grep -q 'src="upFile/upload-test.jpg"' <<<"
   curl -sf -o /dev/null $url/upFile/upload-test.jpg && curl -sf -o /dev/null $url/upFile/smallupload-test.jpg
 ok "jpg saved, with its 100x100 thumbnail"
 
+out=$(post '@tests/upload-test.jpg;filename=upload-test.JPEG')
+grep -q '上传成功!' <<<"$out" && cmp -s tests/upload-test.jpg src/upFile/upload-test.JPEG; ok "JPEG taken as jpg"
+
+out=$(post '@tests/run.sh;filename=badupload-test.jpg')
+grep -q '上传失败!' <<<"$out" && ! grep -q '上传成功' <<<"$out"; ok "unreadable picture reported as failed"
+
 out=$(post @tests/upload-test.png)
 grep -q "alert('对不起！请您选择jpg或者gif格式的图片！')" <<<"$out" && ! ls src/upFile/*upload-test.png 2>/dev/null
 ok "png refused"
